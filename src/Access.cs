@@ -454,6 +454,7 @@ namespace RalroLia
 
 		public void MinimizeSkype()
 		{
+			mobjSkypeCom.ExecuteCommand("MINIMIZE");
 		}
 
 		public Boolean Mute
