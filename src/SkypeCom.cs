@@ -92,7 +92,6 @@ namespace RalroLia
 		{
 			if(OnSendDataToSkype != null)	OnSendDataToSkype(command);
 			String strReply = Invoke(command);
-			ToolsLib.OutputDebugString("ExecuteCommand: '" + command + "' -> '" + strReply + "'");
 			if(replyWord != null && (strReply + " ").StartsWith(replyWord + " "))
 				return strReply.Length > replyWord.Length ? strReply.Substring(replyWord.Length + 1) : "";
 
