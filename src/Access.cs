@@ -42,6 +42,10 @@ namespace RalroLia
 		public Boolean Connect()
 		{
 			mobjSkypeCom = SkypeCom.GetInstance();
+			// Another Connect on this Access must not subscribe it twice
+			mobjSkypeCom.OnAPIStatusChanged -= new SkypeCom.APIStatusChangedHandler(APIStatusChange);
+			mobjSkypeCom.OnDataFromSkype -= new SkypeCom.DataFromSkypeHandler(DataFromSkype);
+			mobjSkypeCom.OnSendDataToSkype -= new SkypeCom.SendDataToSkypeHandler(SendDataToSkype);
 			mobjSkypeCom.OnAPIStatusChanged += new SkypeCom.APIStatusChangedHandler(APIStatusChange);
 			mobjSkypeCom.OnDataFromSkype += new SkypeCom.DataFromSkypeHandler(DataFromSkype);
 			mobjSkypeCom.OnSendDataToSkype += new SkypeCom.SendDataToSkypeHandler(SendDataToSkype);
@@ -186,6 +190,8 @@ namespace RalroLia
 			{
 				UserCollection users = new UserCollection();
 				String strData = mobjSkypeCom.ExecuteCommand("SEARCH FRIENDS", "USERS");
+				// No friends gives an empty reply, which would split into one empty handle
+				if(strData.Trim() == "")	return users;
 				foreach(String entry in strData.Split(' '))
 				{
 					var userHandle = entry;
@@ -210,6 +216,7 @@ namespace RalroLia
 			{
 				UserCollection users = new UserCollection();
 				String strData = mobjSkypeCom.ExecuteCommand("SEARCH FRIENDS", "USERS");
+				if(strData.Trim() == "")	return users;
 				foreach(String entry in strData.Split(' '))
 				{
 					var userHandle = entry;
@@ -230,6 +237,7 @@ namespace RalroLia
 			{
 				UserCollection users = new UserCollection();
 				String strData = mobjSkypeCom.ExecuteCommand("SEARCH FRIENDS", "USERS");
+				if(strData.Trim() == "")	return users;
 				foreach(String entry in strData.Split(' '))
 				{
 					var userHandle = entry;

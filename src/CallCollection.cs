@@ -24,6 +24,9 @@ namespace RalroLia
 			get	{	return ((Call)Dictionary[("C" + index)]); }
 			set
 			{
+				Call objOld = (Call)Dictionary["C" + index];
+				// A replaced call's ID no longer finds this position
+				if(objOld != null && Equals(htCallIndexes[objOld.CallID], index))	htCallIndexes.Remove(objOld.CallID);
 				Dictionary["C" + index] = value;
 				// A second call with the same CallID overwrites the earlier mapping, so lookup
 				// finds the latest one.
@@ -34,10 +37,17 @@ namespace RalroLia
 		public void Add(Call value)
 		{
 			// The next position is the current count, so positions stay 0..Count-1 while only Add
-			// is used.
+			// is used; a position already set ahead of the count is passed over.
 			var i = this.Dictionary.Count;
+			while(Dictionary.Contains("C" + i))	i++;
 			Dictionary.Add("C" + i, value);
 			htCallIndexes[value.CallID] = i;
+		}
+
+		// Clear empties the ID table too, so no ID finds a reused position
+		protected override void OnClearComplete()
+		{
+			htCallIndexes.Clear();
 		}
 
 		public Call GetCallByID(Int32 ID)

@@ -18,21 +18,25 @@ namespace RalroLia {
 
         public VoiceMail this[int index] {
             get => (VoiceMail)Dictionary["I" + index];
-            set { Dictionary["I" + index] = value;
-                // A replaced entry's old VoiceMailID keeps pointing at this position, so looking
-                // it up returns the new voicemail.
+            set { VoiceMail old = (VoiceMail)Dictionary["I" + index];
+                // A replaced voicemail's ID no longer finds this position
+                if (old != null && Equals(htVoiceMailIndexes[old.VoiceMailID], index)) htVoiceMailIndexes.Remove(old.VoiceMailID);
+                Dictionary["I" + index] = value;
                 htVoiceMailIndexes[value.VoiceMailID] = index; }
         }
 
         public void Add(VoiceMail value) {
             // The next key comes from the current count, so after three adds the fourth goes under
-            // "I3"; an earlier setter at that key would be overwritten by Add throwing on the
-            // duplicate.
+            // "I3"; a key already set ahead of the count is passed over.
             int m = Dictionary.Count;
+            while (Dictionary.Contains("I" + m)) m++;
             Dictionary.Add("I" + m, value);
             // A repeated VoiceMailID overwrites the earlier mapping, so only the latest voicemail
             // with that number is found by ID.
             htVoiceMailIndexes[value.VoiceMailID] = m; }
+
+        // Clear empties the ID table too, so no ID finds a reused position
+        protected override void OnClearComplete() => htVoiceMailIndexes.Clear();
 
         /// <summary>
         /// Returns null when no voicemail with this number was added or set.

@@ -21,16 +21,22 @@ namespace RalroLia.Tests
 			get
 			{
 				if(mobjAccess != null)	return mobjAccess;
-				mobjClient = Process.Start(new ProcessStartInfo("mono", "SkypeClient.exe client.txt")
-				{
-					WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-					UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
-				});
-				mobjClient.StandardOutput.ReadLine();	// ready on the bus
+				mobjClient = StartClient("client.txt");
 				mobjAccess = new Access();
 				Connected = mobjAccess.Connect();
 				return mobjAccess;
 			}
+		}
+
+		public static Process StartClient(String strDataFile)
+		{
+			Process objClient = Process.Start(new ProcessStartInfo("mono", "SkypeClient.exe " + strDataFile)
+			{
+				WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+				UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
+			});
+			objClient.StandardOutput.ReadLine();	// ready on the bus
+			return objClient;
 		}
 
 		// A line typed into the stand-in, which sends it as a notification
@@ -46,12 +52,13 @@ namespace RalroLia.Tests
 		}
 	}
 
-	// The test without a client runs before the stand-in starts, and clearing after all that read the calls
+	// The test without a client runs first, the one with a client of its own before the shared stand-in starts,
+	// and clearing after all that read the calls
 	public class JobOrder : ITestCaseOrderer
 	{
 		public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> testCases) where T : ITestCase
 		{
-			return testCases.OrderBy(c => c.TestMethod.Method.Name == nameof(AccessTests.ConnectWithoutClient) ? 0 : c.TestMethod.Method.Name == nameof(AccessTests.ClearCallHistory) ? 2 : 1);
+			return testCases.OrderBy(c => c.TestMethod.Method.Name == nameof(AccessTests.ConnectWithoutClient) ? 0 : c.TestMethod.Method.Name == nameof(AccessTests.ContactsWithoutFriends) ? 1 : c.TestMethod.Method.Name == nameof(AccessTests.ClearCallHistory) ? 3 : 2);
 		}
 	}
 
@@ -123,6 +130,29 @@ namespace RalroLia.Tests
 			Assert.Equal(new[] { "anna", "bob", "carl", "dora" }, Handles(objAccess.Contacts));
 			Assert.Equal(new[] { "+15550100" }, Handles(objAccess.SkypeOutContacts));
 			Assert.Equal(new[] { "anna", "carl" }, Handles(objAccess.OnlineContacts));
+		}
+
+		[Fact]
+		public void ContactsWithoutFriends()
+		{
+			// A client of its own that holds nothing
+			Process objClient = ClientFixture.StartClient("/dev/null");
+			try
+			{
+				Access objAccess = new Access();
+				List<String> lstErrors = new List<String>();
+				objAccess.OnError += strMessage => lstErrors.Add(strMessage);
+				Assert.True(objAccess.Connect());
+				Assert.Empty(Handles(objAccess.Contacts));
+				Assert.Empty(Handles(objAccess.SkypeOutContacts));
+				Assert.Empty(Handles(objAccess.OnlineContacts));
+				Assert.Empty(lstErrors);
+			}
+			finally
+			{
+				objClient.Kill();
+				objClient.WaitForExit();
+			}
 		}
 
 		[Fact]

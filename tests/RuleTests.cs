@@ -50,12 +50,29 @@ namespace RalroLia.Tests
 			objCalls.Add(objAccess.GetCallByID(103));
 			Assert.Same(objCalls[1], objCalls.GetCallByID(103));
 			Assert.Null(objCalls.GetCallByID(102));
+			// A replaced entry's ID finds nothing, Add passes over a position set ahead, and Clear forgets every ID
+			objCalls[1] = objAccess.GetCallByID(105);
+			Assert.Null(objCalls.GetCallByID(103));
+			objCalls[3] = objAccess.GetCallByID(106);
+			objCalls.Add(objAccess.GetCallByID(107));
+			Assert.Same(objCalls[4], objCalls.GetCallByID(107));
+			objCalls.Clear();
+			objCalls.Add(objAccess.GetCallByID(108));
+			Assert.Null(objCalls.GetCallByID(101));
 
 			VoiceMailsCollection objVoiceMails = new VoiceMailsCollection();
 			objVoiceMails.Add(objAccess.GetVoiceMailByID(201));
 			objVoiceMails.Add(objAccess.GetVoiceMailByID(202));
 			Assert.Same(objVoiceMails[1], objVoiceMails.GetVoiceMailByID(202));
 			Assert.Null(objVoiceMails.GetVoiceMailByID(203));
+			objVoiceMails[1] = objAccess.GetVoiceMailByID(205);
+			Assert.Null(objVoiceMails.GetVoiceMailByID(202));
+			objVoiceMails[3] = objAccess.GetVoiceMailByID(206);
+			objVoiceMails.Add(objAccess.GetVoiceMailByID(207));
+			Assert.Same(objVoiceMails[4], objVoiceMails.GetVoiceMailByID(207));
+			objVoiceMails.Clear();
+			objVoiceMails.Add(objAccess.GetVoiceMailByID(208));
+			Assert.Null(objVoiceMails.GetVoiceMailByID(201));
 		}
 
 		[Fact]

@@ -40,6 +40,11 @@ namespace RalroLia.Utils
 			{
 				throw new Exception("Unauthorized Access");
 			}
+			finally
+			{
+				// Every key opened or created here is closed; the hive is the caller's
+				for(int i = 1; i < OpenedKeys.Length; i++)	OpenedKeys[i]?.Close();
+			}
 		}
 
 		public static string ReadFromRegistry(RegistryKey RegHive, string RegPath, string KeyName, string DefaultValue)
@@ -55,11 +60,14 @@ namespace RalroLia.Utils
 			for(int i = 0; i < RegFolders.Length; i++)
 			{
 				OpenedKeys[i + 1] = OpenedKeys[i].OpenSubKey(RegFolders[i]);
+				// Each key is closed once its child is open; the hive is the caller's
+				if(i > 0)	OpenedKeys[i].Close();
 				if(OpenedKeys[i + 1] == null) return DefaultValue;
 				// The value is read only once the loop reaches the last segment, so intermediate
 				// keys are just walked through.
 				if(i == RegFolders.Length - 1)	strResult = (String)OpenedKeys[i+1].GetValue(KeyName, DefaultValue);
 			}
+			OpenedKeys[RegFolders.Length].Close();
 			return strResult;
 		}
 
