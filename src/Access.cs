@@ -63,59 +63,37 @@ namespace RalroLia
 			if(OnSendDataToSkype != null)	OnSendDataToSkype(strData);
 		}
 		
-		System.Collections.Hashtable htCommandHash;
-
 		private void DataFromSkype(String strData)
 		{
-			// The command table is built lazily on the first notification and reused afterwards.
-			if(htCommandHash == null)	// First time, initialize HashTable
-			{
-				System.Collections.Hashtable h = new System.Collections.Hashtable(20, 0.5f);
-				h.Add("PROTOCOL", 0);
-				h.Add("CURRENTUSERHANDLE", 1);
-				h.Add("CONNSTATUS", 2);
-				h.Add("CALL", 3);
-				h.Add("ERROR", 4);
-				h.Add("USER", 5);
-				h.Add("USERSTATUS", 6);
-				h.Add("VOICEMAIL", 7);
-				h.Add("MUTE", 8);
-				h.Add("CALLHISTORYCHANGED", 9);
-				htCommandHash = h;
-			}
-			
 			ToolsLib.OutputDebugString("DataFromSkype: '"+strData+"'");
 			String[] sSplitData = strData.Split(' ');
 
-			// Unknown first words give a null lookup and fall to default, which raises no specific
-			// event.
-			switch(htCommandHash[sSplitData[0]])
+			// Unknown first words fall to default, which raises no specific event.
+			switch(sSplitData[0])
 			{
-				case 0:	// PROTOCOL
+				case "PROTOCOL":
 					this.ProtocolVersion = Int32.Parse(sSplitData[1]);
 					break;
-				case 1:	// CURRENTUSERHANDLE
+				case "CURRENTUSERHANDLE":
 					msCurrentUserHandle = sSplitData[1];
 					break;
-				case 2:	// CONNSTATUS
+				case "CONNSTATUS":
 					break;
-				case 3:	// CALL
-					// IsInterned returns the pooled instance for words like "STATUS", and null
-					// otherwise, so an unknown word matches no case.
-					switch (string.IsInterned(sSplitData[2]))
+				case "CALL":
+					switch (sSplitData[2])
 					{
 						case "STATUS":
 							if(OnCallStatusChanged != null)	OnCallStatusChanged(new Call(Int32.Parse(sSplitData[1])), this.mobjSkypeConversion.TextToSkypeCallProgress(sSplitData[3]));
 							break;
 					}
 					break;
-				case 4:	// ERROR
+				case "ERROR":
 					// Skips "ERROR " (6 chars), the code and one space; "ERROR 12 text" gives
 					// 6+2+1=9 and leaves "text".
 					Error(strData.Substring(sSplitData[1].Length + 7));
 					break;
-				case 5:	// USER
-					switch (string.IsInterned(sSplitData[2]))
+				case "USER":
+					switch (sSplitData[2])
 					{
 						case "ONLINESTATUS":
 							if(OnUserStatusChanged != null)
@@ -133,21 +111,21 @@ namespace RalroLia
 							break;
 					}
 					break;
-				case 6:	// USERSTATUS
+				case "USERSTATUS":
 					break;
-				case 7:	// VOICEMAIL
-					switch (string.IsInterned(sSplitData[2]))
+				case "VOICEMAIL":
+					switch (sSplitData[2])
 					{
 						case "STATUS":
 							if(OnVoiceMailStatusChanged != null)	OnVoiceMailStatusChanged(new VoiceMail(Int32.Parse(sSplitData[1])), this.mobjSkypeConversion.TextToSkypeVoiceMailStatus(sSplitData[3]));
 							break;
 					}
 					break;
-				case 8:	// MUTE
+				case "MUTE":
 					// Any value other than exactly "ON" is reported as unmuted.
 					if(OnMuteChanged != null)	OnMuteChanged(sSplitData[1]=="ON");
 					break;
-				case 9:	// CALLHISTORYCHANGED
+				case "CALLHISTORYCHANGED":
 					if(OnCallHistoryChanged != null)	OnCallHistoryChanged();
 					break;
 				// Unknown don't raise
