@@ -378,19 +378,19 @@ namespace RalroLia
 		public VoiceMailsCollection VoiceMails 
 		{
 			get { 
-				var cc = new VoiceMailsCollection(); 
+				var vmc = new VoiceMailsCollection(); 
                 var resp = mobjSkypeCom.ExecuteCommand("SEARCH VOICEMAILS", "VOICEMAILS").Trim(); 
-                if(resp == "") return cc;
-                foreach(string sCall in resp.Split(' '))
+                if(resp == "") return vmc;
+                foreach(string sVoiceMail in resp.Split(' '))
                 {
-                    var sCallId = sCall.Trim();
-                    if (sCallId.Trim().EndsWith(","))  
-                        sCallId = sCallId.Substring(0, sCallId.Length - 1);
-                    var call = new VoiceMail();
-                    call.SetVoiceMailID(Int32.Parse(sCallId));
-                    cc.Add(call);
+                    var sVoiceMailId = sVoiceMail.Trim();
+                    if (sVoiceMailId.Trim().EndsWith(","))  
+                        sVoiceMailId = sVoiceMailId.Substring(0, sVoiceMailId.Length - 1);
+                    var voiceMail = new VoiceMail();
+                    voiceMail.SetVoiceMailID(Int32.Parse(sVoiceMailId));
+                    vmc.Add(voiceMail);
                 }
-                return cc;    
+                return vmc;    
 			}
 		}
 
