@@ -1,5 +1,4 @@
 using System;
-using RalroLia.Utils;
 
 namespace RalroLia
 {
