@@ -98,15 +98,13 @@ namespace RalroLia
 						case "ONLINESTATUS":
 							if(OnUserStatusChanged != null)
 							{
-								SkypeOnlineStatus objSkypeOnlineStatus = this.mobjSkypeConversion.TextToSkypeOnlineStatus(sSplitData[3]);
-								OnUserStatusChanged(new User(sSplitData[1]), objSkypeOnlineStatus);
+								OnUserStatusChanged(new User(sSplitData[1]), this.mobjSkypeConversion.TextToSkypeOnlineStatus(sSplitData[3]));
 							}
 							break;
 						case "BUDDYSTATUS":
 							if(OnUserChanged != null)
 							{
-								SkypeBuddyStatus objSkypeBuddyStatus = this.mobjSkypeConversion.TextToSkypeBuddyStatus(sSplitData[3]);
-								OnUserChanged(new User(sSplitData[1]), objSkypeBuddyStatus);
+								OnUserChanged(new User(sSplitData[1]), this.mobjSkypeConversion.TextToSkypeBuddyStatus(sSplitData[3]));
 							}
 							break;
 					}
